@@ -113,7 +113,7 @@ public class JuegoApagaController : MonoBehaviour {
 		Globale.juego_completado = false;
 
 
-		nivelActual = PlayerPrefs.GetInt("nivelJuego", 1);
+		nivelActual = Globale.nivel_act;
 
 		if (nivelActual == 12) {
 			texto_continue.text = "FINISH";
@@ -210,11 +210,11 @@ public class JuegoApagaController : MonoBehaviour {
 					TotalHot += 0.1f;
 				}
 			} else if ( (!agua_pulsada1 && agua_pulsada2) ||
-				(agua_pulsada1 && !agua_pulsada2) ) {
+				(agua_pulsada1 && !agua_pulsada2) || (cargando_tanque_izq != cargando_tanque_der) ) {
 
 				// A single hose only cools while its own tank is not being refilled.
-				if ( (!agua_pulsada1 && agua_pulsada2 && !cargando_tanque_der) ||
-					(agua_pulsada1 && !agua_pulsada2 && !cargando_tanque_izq) ) {
+				if ( (agua_pulsada2 && !cargando_tanque_der) ||
+					(agua_pulsada1 && !cargando_tanque_izq) ) {
 					
 					if (nivelActual <=1) {
 						TotalHot -= 0.05f;
@@ -309,7 +309,7 @@ public class JuegoApagaController : MonoBehaviour {
 						Vibration.Vibrate(100);
 					}
 				}
-				StopCoroutine("HotValue");
+				yield break;
 			}
 			if(TotalHot < 0f)
 			{
@@ -327,7 +327,7 @@ public class JuegoApagaController : MonoBehaviour {
 					moneyActual = moneyActual + 100;
 					PlayerPrefs.SetInt("dineroFull", moneyActual);
 				}
-				StopCoroutine("HotValue");
+				yield break;
 			}
 
 		}
@@ -557,13 +557,13 @@ public class JuegoApagaController : MonoBehaviour {
 			}
 		}
 
-		// The counters grow by one per frame while a hose is held, so the spray time depends on
-		// frame rate; 500 frames at 60 fps is about 8 s.
-		if (agua_pulsada1) {
+		// The counters grow by one per frame while a hose with water is held, so the spray time
+		// depends on frame rate; 500 frames at 60 fps is about 8 s.
+		if (agua_pulsada1 && tiene_agua_izq) {
 			contador_bt_izq = contador_bt_izq + 1;
 		}
 
-		if (agua_pulsada2) {
+		if (agua_pulsada2 && tiene_agua_der) {
 			contador_bt_der = contador_bt_der + 1;
 		}
 

@@ -35,8 +35,8 @@ public class MenuPrincipalController : MonoBehaviour{
 		init_video();
 	}
 	/// <summary>
-	/// Without a connection no handlers are attached and rewardBasedVideo stays null, which Update
-	/// checks for before calling IsLoaded.
+	/// Without a connection no handlers are attached and rewardBasedVideo stays null until OnVideo
+	/// finds one; Update checks for it before calling IsLoaded.
 	/// </summary>
 	private void init_video(){
 		if(!AndroidNativeFunctions.isConnectInternet()){
@@ -108,19 +108,23 @@ public class MenuPrincipalController : MonoBehaviour{
 		MonoBehaviour.print("HandleRewardBasedVideoLeftApplication event received");
 	}
 	/// <summary>
-	/// Only three of the seven handlers are removed, and only when a connection is present at this
-	/// moment.
+	/// All seven handlers leave the shared ad with the screen, online or not.
 	/// </summary>
 	private void OnDisable() {
-		if(AndroidNativeFunctions.isConnectInternet()){
+		if(rewardBasedVideo!= null){
 			rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded_v;
+			rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad_v;
+			rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened_v;
+			rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted_v;
 			rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded_v;
 			rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed_v;
+			rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication_v;
 		}
 	}
 	public void OnVideo(){
 
 		if(AndroidNativeFunctions.isConnectInternet()){
+			if(rewardBasedVideo== null) init_video();
 			if(rewardBasedVideo.IsLoaded()){
 				rewardBasedVideo.Show();
 				emergente_video.SetActive(false);

@@ -127,15 +127,21 @@ public class TruckController : MonoBehaviour{
 		MonoBehaviour.print("HandleRewardBasedVideoLeftApplication event received");
 	}
 	private void OnDisable() {
-		if(AndroidNativeFunctions.isConnectInternet()){
+		if(rewardBasedVideo!= null){
 			rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded_v;
+			rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad_v;
+			rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened_v;
+			rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted_v;
 			rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded_v;
 			rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed_v;
+			rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication_v;
 		}
 	}
 	public void OnVideo(){
 
 		if(AndroidNativeFunctions.isConnectInternet()){
+			// A screen started offline sets up its video once the connection is back.
+			if(rewardBasedVideo== null) init_video();
 			if(rewardBasedVideo.IsLoaded()){
 				rewardBasedVideo.Show();
 				emergente_unlock.SetActive(false);

@@ -166,12 +166,16 @@ public class WaterTankController : MonoBehaviour
 
 	void OnDisable()
 	{
-		// Si hay internet, autolimpiamos el evento
-		if (AndroidNativeFunctions.isConnectInternet() && this.rewardBasedVideo != null)
+		// Autolimpiamos los eventos, haya internet o no
+		if (this.rewardBasedVideo != null)
 		{
 			this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded_v;
+			this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad_v;
+			this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened_v;
+			this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted_v;
 			this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded_v;
 			this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed_v;
+			this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication_v;
 		}
 	}
 
@@ -184,8 +188,12 @@ public class WaterTankController : MonoBehaviour
 		// Comprobamos conexion
 		if (AndroidNativeFunctions.isConnectInternet())
 		{
-			// Assumes rewardBasedVideo was set; init_video only assigns it when a connection
-			// existed at Start, so going online after Start reaches this call with it null.
+			// init_video only assigned it if a connection existed at Start; a screen started
+			// offline sets up its video here once the connection is back.
+			if (this.rewardBasedVideo == null)
+			{
+				init_video();
+			}
 			if (this.rewardBasedVideo.IsLoaded())
 			{
 				this.rewardBasedVideo.Show();

@@ -25,7 +25,6 @@ namespace UnityEngine {
 		private static readonly List<Corrutina> corrutinas = new List<Corrutina>();
 
 		private class Corrutina {
-			public MonoBehaviour dueno;
 			public IEnumerator pasos;
 			public double hasta;
 		}
@@ -102,14 +101,10 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void arranca(MonoBehaviour dueno, IEnumerator pasos) {
-			var c = new Corrutina { dueno = dueno, pasos = pasos };
+		internal static void arranca(IEnumerator pasos) {
+			var c = new Corrutina { pasos = pasos };
 			corrutinas.Add(c);
 			avanza(c);
-		}
-
-		internal static void para(MonoBehaviour dueno, string metodo) {
-			corrutinas.RemoveAll(c => c.dueno == dueno && c.pasos.GetType().Name.StartsWith("<" + metodo + ">"));
 		}
 
 		private static void inicia() {

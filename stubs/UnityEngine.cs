@@ -75,13 +75,7 @@ namespace UnityEngine {
 		/// Runs the routine to its first yield at once; the player loop resumes it.
 		/// </summary>
 		public void StartCoroutine(IEnumerator routine) {
-			Motor.arranca(this, routine);
-		}
-		/// <summary>
-		/// Ends this behaviour's routines of the iterator method of that name.
-		/// </summary>
-		public void StopCoroutine(string methodName) {
-			Motor.para(this, methodName);
+			Motor.arranca(routine);
 		}
 		public static void print(object message) {
 			Console.WriteLine(message);

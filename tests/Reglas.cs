@@ -48,14 +48,15 @@ public class Reglas : Partida {
 
 	[Fact]
 	public void progreso_avanza_solo_desde_el_nivel_mas_alto_y_no_pasa_de_12() {
-		PlayerPrefs.SetInt("nivelJuego", 5);
+		PlayerPrefs.SetInt("nivelJuego", 12);
 		Globale.nivel_act = 3;
-		juega("scene GameFire", "tap exit_completado");
-		Assert.Equal(5, PlayerPrefs.GetInt("nivelJuego", 1));
+		juega("scene GameFire");
+		Assert.Equal("NEXT LEVEL", campo<Text>("texto_continue").text);
+		juega("tap exit_completado");
+		Assert.Equal(12, PlayerPrefs.GetInt("nivelJuego", 1));
 		Assert.Equal(4, Globale.nivel_act);
 		Assert.Equal("FirstScreen", escena());
 
-		PlayerPrefs.SetInt("nivelJuego", 12);
 		Globale.nivel_act = 12;
 		juega("scene GameFire");
 		Assert.Equal("FINISH", campo<Text>("texto_continue").text);
@@ -68,6 +69,7 @@ public class Reglas : Partida {
 	[Fact]
 	public void calor_a_100_pierde_sin_pagar() {
 		PlayerPrefs.SetInt("nivelJuego", 10);
+		Globale.nivel_act = 10;
 		juega("scene GameFire", "tap OnDone", "wait 12");
 		Assert.False(encendido("panel_finish_gameover"));
 		juega("wait 1");
@@ -76,6 +78,9 @@ public class Reglas : Partida {
 		Assert.Equal("b_roja", campo<Image>("barrita").sprite.name);
 		Assert.True(campo<AudioSource>("lose").isPlaying);
 		Assert.Equal(0, PlayerPrefs.GetInt("dineroFull", 0));
+		float calor = campo<Slider>("Slider").value;
+		juega("wait 1");
+		Assert.Equal(calor, campo<Slider>("Slider").value);
 	}
 
 	[Fact]
@@ -86,7 +91,7 @@ public class Reglas : Partida {
 		juega("tap muestra_chorro_izq", "wait 8.3");
 		Assert.True(campo<Slider>("Slider").value < 20f);
 		Assert.False(encendido("porcen_izq"));
-		juega("wait 0.02", "tap oculta_chorro_izq");
+		juega("wait 4.02", "tap oculta_chorro_izq");
 		Assert.True(encendido("porcen_izq"));
 		Assert.Equal("ima_aguaIzq_off", campo<Image>("bt_agua_izq").sprite.name);
 
@@ -97,8 +102,9 @@ public class Reglas : Partida {
 		Assert.False(encendido("porcen_izq"));
 		Assert.Equal("ima_aguaIzq_on", campo<Image>("bt_agua_izq").sprite.name);
 		float calor = campo<Slider>("Slider").value;
-		juega("tap muestra_chorro_izq", "wait 0.5");
+		juega("tap muestra_chorro_izq", "wait 5");
 		Assert.True(campo<Slider>("Slider").value < calor);
+		Assert.False(encendido("porcen_izq"));
 	}
 
 	[Fact]

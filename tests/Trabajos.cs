@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -44,6 +45,15 @@ public class Trabajos : Partida {
 		Assert.Equal("You need internet connection", AndroidNativeFunctions.ultimo_toast);
 		Assert.Equal("200$", campo<Text>("dinerito").text);
 		Assert.False(encendido(emergente));
+
+		// Started offline, then online: the video pays, and no screen leaves handlers behind.
+		juega("scene " + pantalla, "net on", "ads on", "tap " + abre, "tap OnVideo");
+		Assert.Equal("300$", campo<Text>("dinerito").text);
+		juega("net off", "scene " + pantalla, "net on", "scene " + pantalla);
+		int desde = salida.ToString().Length;
+		juega("tap " + abre, "tap OnVideo");
+		Assert.Single(Regex.Matches(salida.ToString().Substring(desde), "VideoClosed"));
+		Assert.DoesNotContain("Exception", salida.ToString());
 	}
 
 	[Fact]
