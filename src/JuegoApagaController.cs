@@ -170,7 +170,7 @@ public class JuegoApagaController : MonoBehaviour {
 			reproduce_sonido (sirena);
 		}
 
-		establece_capaciodad_tanque ();
+		establece_capacidad_tanque ();
 	}
 
 	void reproduce_sonido(AudioSource soni) {
@@ -533,7 +533,7 @@ public class JuegoApagaController : MonoBehaviour {
 	/// <summary>
 	/// Tank capacity is counted in Update frames of spraying: 500, 750 or 1000.
 	/// </summary>
-	void establece_capaciodad_tanque() {
+	void establece_capacidad_tanque() {
 		switch (Globale.tanque_act) {
 		case 1:
 			capacidad_tanque = 500;
