@@ -9,8 +9,8 @@ public class WaterTankController : MonoBehaviour
 	/// <summary>
 	/// Tank 1 has no locked sprite because it is never locked.
 	/// </summary>
-	public Sprite t1, t2, t3;  		// veranes
-	public Sprite b2, b3; 			// camiones bloqueados en verano
+	public Sprite t1, t2, t3;  		// tanques
+	public Sprite b2, b3; 			// tanques bloqueados
 	public Text dinerito;
 	public Text pregunta_precio;
 	public GameObject emergente_unlock;			// ventana emergente para desbloquear
@@ -60,7 +60,7 @@ public class WaterTankController : MonoBehaviour
 		tanqueActual = Globale.tanque_act;
 
 		// Must run after the lock flags are read, since the sprites depend on them.
-		inicia_camiones();
+		inicia_tanques();
 
 		init_video();
 	}
@@ -220,8 +220,8 @@ public class WaterTankController : MonoBehaviour
 			AndroidNativeFunctions.ShowToast("You need internet connection");
 		}
 	}
-	// Inicializa las imagenes delos camiones
-	private void inicia_camiones()
+	// Inicializa las imagenes de los tanques
+	private void inicia_tanques()
 	{
 		// T1 nunca esta bloqueado
 		if(!esta1bloqueado)
@@ -257,7 +257,7 @@ public class WaterTankController : MonoBehaviour
 		UnityManager.GetActiveUnityManager.LoadSceneMute("Truck");
 	}
 
-	// Accion elegiar tanque
+	// Accion elegir tanque
 	public void OnTanque(int n)
 	{ 
 		// Stored before the switch so OnYes and desbloquea_tanque know which tank the popup refers
